@@ -114,8 +114,8 @@ namespace RestoreDatabaseTool.Tests
             Assert.Contains("dbversion|8", configuration);
             Assert.Equal(@"C:\Bilder|C:\Dokumente", Sorted(configuration.Single(r => r.StartsWith("sourcefolder|")).Substring(13)));
             Assert.Equal(new[] { "a.txt", "a.txt", "b.txt", "c.jpg" }, Query(folder, "SELECT fileName FROM filetable ORDER BY fileName"));
-            Assert.Equal(new[] { "a.txt|2|1", "a.txt|1|1", "b.txt|1|1", "c.jpg|1|1" },
-                Query(folder, "SELECT fileName, filePackage, fileStatus FROM fileversiontable NATURAL JOIN filetable ORDER BY fileName, filePackage DESC"));
+            Assert.Equal(new[] { "a.txt|1|1", "a.txt|2|1", "b.txt|1|1", "c.jpg|1|1" },
+                Query(folder, "SELECT fileName, filePackage, fileStatus FROM fileversiontable NATURAL JOIN filetable ORDER BY fileName, filePackage"));
             // Version 1 links its own files; version 2 its own and, carried forward, those of version 1.
             Assert.Equal(new[] { "1|3", "2|4" }, Query(folder, "SELECT versionID, COUNT(DISTINCT fileversionID) FROM filelink GROUP BY versionID"));
         }
