@@ -140,16 +140,16 @@ namespace RestoreDatabaseTool.Tests
         }
 
         [Theory]
-        [InlineData("missing", "rbtnNo", "", "Der angegebene Ordner existiert nicht.")]
-        [InlineData("27-05-2015 10-30-00", "rbtnEncryption", "", "Es wurde kein Kennwort angegeben.")]
-        [InlineData("Dokumente", "rbtnNo", "", "Der ausgewählte Ordner enthält keine")]
-        public void RefusedFolderShowsMessageAndWritesNothing(string subfolder, string option, string password, string message)
+        [InlineData("missing", "rbtnNo", "Der angegebene Ordner existiert nicht.")]
+        [InlineData("27-05-2015 10-30-00", "rbtnEncryption", "Es wurde kein Kennwort angegeben.")]
+        [InlineData("Dokumente", "rbtnNo", "Der ausgewählte Ordner enthält keine")]
+        public void RefusedFolderShowsMessageAndWritesNothing(string subfolder, string option, string message)
         {
             string folder = NewBackupFolder(Path.Combine(subfolder, "a.txt"));
             if (subfolder == "missing")
                 folder = Path.Combine(folder, "nicht vorhanden");
 
-            List<string> shown = ClickNext(folder, option, password);
+            List<string> shown = ClickNext(folder, option);
 
             Assert.Equal(2, shown.Count);
             Assert.StartsWith(message, shown[0]);
