@@ -100,11 +100,11 @@ namespace RestoreDatabaseTool
             StringBuilder LogBuilder = new StringBuilder();
             LogBuilder.Append(DateTime.Now.ToString() + " Datenbankrekonstruktion gestartet.\r\n");
             using (frmProgress frm = new frmProgress())
+            using (DbConnection = new SQLiteConnection("Data Source=" + SelectedFolder.FullName + @"\restoredb.bshdb"))
             {
                 frm.Show(this);
 
                 SQLiteConnection.CreateFile(SelectedFolder.FullName + @"\restoredb.bshdb");
-                DbConnection = new SQLiteConnection("Data Source=" + SelectedFolder.FullName + @"\restoredb.bshdb");
                 DbConnection.Open();
 
                 // Starte Transaktion
@@ -153,9 +153,10 @@ namespace RestoreDatabaseTool
                 CheckFileTable.Parameters.Add("fileName", DbType.String);
                 CheckFileTable.Parameters.Add("filePath", DbType.String);
 
-                SQLiteCommand CheckFileVersionTable = new SQLiteCommand("SELECT fileversionID FROM fileversiontable WHERE fileID = @fileID AND fileHash = @fileHash AND fileStatus = 1", DbConnection, DbTransaction);
+                SQLiteCommand CheckFileVersionTable = new SQLiteCommand("SELECT fileversionID FROM fileversiontable WHERE fileID = @fileID AND fileSize = @fileSize AND fileDateModified = @fileDateModified AND fileStatus = 1", DbConnection, DbTransaction);
                 CheckFileVersionTable.Parameters.Add("fileID", DbType.Int32);
-                CheckFileVersionTable.Parameters.Add("fileHash", DbType.String);
+                CheckFileVersionTable.Parameters.Add("fileSize", DbType.Double);
+                CheckFileVersionTable.Parameters.Add("fileDateModified", DbType.Date);
 
                 SQLiteCommand InsertFileTable = new SQLiteCommand("INSERT INTO filetable ( fileName, filePath ) VALUES ( @fileName, @filePath ); SELECT MAX(fileID) FROM filetable", DbConnection, DbTransaction);
                 InsertFileTable.Parameters.Add("fileName", DbType.String);
@@ -179,6 +180,7 @@ namespace RestoreDatabaseTool
                 frm.SetStatus("Dateien werden ermittelt...");
                 string SourcesString = "";
 
+                Array.Sort(VersionsFolder, (a, b) => ReformatVersionDate(a.Name).CompareTo(ReformatVersionDate(b.Name)));
                 foreach (DirectoryInfo VersionFolder in VersionsFolder)
                 {
                     DbTransaction = DbConnection.BeginTransaction();
@@ -191,7 +193,7 @@ namespace RestoreDatabaseTool
                     {
 
                         sources = sources + @"C:\" + SubDir.Name + "|";
-                        if (!SourcesString.Contains(@"C:\" + SubDir.Name))
+                        if (!SourcesString.Contains(@"C:\" + SubDir.Name + "|"))
                         {
                             SourcesString = SourcesString + @"C:\" + SubDir.Name + "|";
                         }
@@ -259,7 +261,8 @@ namespace RestoreDatabaseTool
                         {
                         // FilePackage_Version HASH ENTFERNT
                             CheckFileVersionTable.Parameters["fileID"].Value = Convert.ToInt32(fileID);
-                            CheckFileVersionTable.Parameters["fileHash"].Value = fileHash;
+                            CheckFileVersionTable.Parameters["fileSize"].Value = fileinfo.Length;
+                            CheckFileVersionTable.Parameters["fileDateModified"].Value = fileinfo.LastWriteTime;
 
                             Object fileVersionID = CheckFileVersionTable.ExecuteScalar();
                             if (fileVersionID != null)
@@ -298,7 +301,7 @@ namespace RestoreDatabaseTool
                         }
                     }
 
-                    foreach (DataRow row in ExecuteDataTable("SELECT fileversionID FROM fileversiontable fvt1 WHERE EXISTS (SELECT 1 FROM fileversiontable fvt2, filelink WHERE fvt1.fileID = fvt2.fileID AND filelink.fileversionID = fvt2.fileversionID AND filelink.versionID <> " + versionID + ")").Rows)
+                    foreach (DataRow row in ExecuteDataTable("SELECT fileversionID FROM fileversiontable fvt1 WHERE fileversionID IN (SELECT fileversionID FROM filelink WHERE versionID = " + versionID + " - 1) AND NOT EXISTS (SELECT 1 FROM fileversiontable fvt2, filelink WHERE fvt1.fileID = fvt2.fileID AND filelink.fileversionID = fvt2.fileversionID AND filelink.versionID = " + versionID + ")").Rows)
                     {
                         Application.DoEvents();
                         ExecuteNonQuery("INSERT INTO filelink ( versionID, fileversionID ) VALUES ( " + versionID + ", " + row["fileversionID"] + " )");

@@ -99,7 +99,8 @@ namespace RestoreDatabaseTool.Tests
                 Path.Combine("27-05-2015 10-30-00", "Dokumente", "a.txt"),
                 Path.Combine("27-05-2015 10-30-00", "Dokumente", "Sub", "b.txt"),
                 Path.Combine("27-05-2015 10-30-00", "Bilder", "c.jpg"),
-                Path.Combine("28-05-2015 11-00-00", "Dokumente", "a.txt"));
+                Path.Combine("28-05-2015 11-00-00", "Dokumente", "a.txt"),
+                Path.Combine("15-06-2015 09-00-00", "Bilder", "d.jpg"));
 
             List<string> shown = ClickNext(folder, "rbtnNo");
 
@@ -107,17 +108,18 @@ namespace RestoreDatabaseTool.Tests
             Assert.Contains("28-05-2015 11-00-00 wird rekonstruiert.\r\n", shown[0]);
             Assert.Contains(Path.Combine("Sub", "b.txt") + " wird hinzugefügt.\r\n", shown[0]);
             Assert.StartsWith("Der Vorgang wurde erfolgreich abgeschlossen.", shown[1]);
-            Assert.Equal(new[] { "1|27-05-2015 10-30-00", "2|28-05-2015 11-00-00" }, Query(folder, "SELECT versionID, versionDate FROM versiontable ORDER BY versionID"));
-            Assert.Equal(new[] { @"C:\Bilder|C:\Dokumente", @"C:\Dokumente" }, Query(folder, "SELECT versionSources FROM versiontable ORDER BY versionID").Select(Sorted));
+            // Versions are numbered in the order of their dates, whatever order the folders are listed in.
+            Assert.Equal(new[] { "1|27-05-2015 10-30-00", "2|28-05-2015 11-00-00", "3|15-06-2015 09-00-00" }, Query(folder, "SELECT versionID, versionDate FROM versiontable ORDER BY versionID"));
+            Assert.Equal(new[] { @"C:\Bilder|C:\Dokumente", @"C:\Dokumente", @"C:\Bilder" }, Query(folder, "SELECT versionSources FROM versiontable ORDER BY versionID").Select(Sorted));
             List<string> configuration = Query(folder, "SELECT confProperty, confValue FROM configuration");
             Assert.Contains("backupfolder|" + folder, configuration);
             Assert.Contains("dbversion|8", configuration);
             Assert.Equal(@"C:\Bilder|C:\Dokumente", Sorted(configuration.Single(r => r.StartsWith("sourcefolder|")).Substring(13)));
-            Assert.Equal(new[] { "a.txt", "a.txt", "b.txt", "c.jpg" }, Query(folder, "SELECT fileName FROM filetable ORDER BY fileName"));
-            Assert.Equal(new[] { "a.txt|1|1", "a.txt|2|1", "b.txt|1|1", "c.jpg|1|1" },
+            Assert.Equal(new[] { "a.txt", "a.txt", "b.txt", "c.jpg", "d.jpg" }, Query(folder, "SELECT fileName FROM filetable ORDER BY fileName"));
+            Assert.Equal(new[] { "a.txt|1|1", "a.txt|2|1", "b.txt|1|1", "c.jpg|1|1", "d.jpg|3|1" },
                 Query(folder, "SELECT fileName, filePackage, fileStatus FROM fileversiontable NATURAL JOIN filetable ORDER BY fileName, filePackage"));
-            // Version 1 links its own files; version 2 its own and, carried forward, those of version 1.
-            Assert.Equal(new[] { "1|3", "2|4" }, Query(folder, "SELECT versionID, COUNT(DISTINCT fileversionID) FROM filelink GROUP BY versionID"));
+            // Each version links its own files and, carried forward, those of the version before it.
+            Assert.Equal(new[] { "1|3", "2|4", "3|5" }, Query(folder, "SELECT versionID, COUNT(DISTINCT fileversionID) FROM filelink GROUP BY versionID"));
         }
 
         [Theory]
