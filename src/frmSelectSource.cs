@@ -235,7 +235,7 @@ namespace RestoreDatabaseTool
                         // Modus: normal. So wie bei der ursprünglichen Sicherung.
                         // FilePackage_Version HASH ENTFERNT
 
-                        bool isnewleversion = true;
+                        bool isNewFileVersion = true;
                         if (fileID == null)
                         {
                             if (rbtnCompress.Checked || rbtnEncryption.Checked)
@@ -270,11 +270,11 @@ namespace RestoreDatabaseTool
                                 InsertFileLinkTable.Parameters["fileversionID"].Value = int.Parse(fileVersionID.ToString());
                                 InsertFileLinkTable.Parameters["versionID"].Value = versionID;
                                 InsertFileLinkTable.ExecuteNonQuery();
-                                isnewleversion = false;
+                                isNewFileVersion = false;
                             }
                         }
 
-                        if (isnewleversion)
+                        if (isNewFileVersion)
                         {
                             // Schreibe neuen Eintrag in die Dateiversionstabelle.
                             InsertFileVersionTable.Parameters["fileID"].Value = fileID;
