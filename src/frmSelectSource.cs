@@ -285,17 +285,17 @@ namespace RestoreDatabaseTool
                             InsertFileVersionTable.Parameters["fileHash"].Value = fileHash;
                             if (rbtnCompress.Checked)
                             {
-                                InsertFileVersionTable.Parameters["fileType"].Value = (int)2;
+                                InsertFileVersionTable.Parameters["fileType"].Value = 2;
                             }
                             else if (rbtnEncryption.Checked)
                             {
-                                InsertFileVersionTable.Parameters["fileType"].Value = (int)6;
+                                InsertFileVersionTable.Parameters["fileType"].Value = 6;
                             }
                             else
                             {
-                                InsertFileVersionTable.Parameters["fileType"].Value = (int)1;
+                                InsertFileVersionTable.Parameters["fileType"].Value = 1;
                             }
-                            InsertFileVersionTable.Parameters["fileStatus"].Value = (int)1;
+                            InsertFileVersionTable.Parameters["fileStatus"].Value = 1;
                             InsertFileVersionTable.ExecuteNonQuery();
                             ExecuteNonQuery("INSERT INTO filelink ( fileversionID, versionID ) VALUES ( last_insert_rowid(), " + versionID + " )");
                         }
