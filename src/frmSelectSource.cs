@@ -95,7 +95,7 @@ namespace RestoreDatabaseTool
                 }
             }
         }
-        private void StartRestore(DirectoryInfo SelectedFolder, DirectoryInfo[] VersionsFolder)
+        private void StartRestore(DirectoryInfo SelectedFolder, DirectoryInfo[] VersionFolders)
         {
             StringBuilder LogBuilder = new StringBuilder();
             LogBuilder.Append(DateTime.Now.ToString() + " Datenbankrekonstruktion gestartet.\r\n");
@@ -180,8 +180,8 @@ namespace RestoreDatabaseTool
                 frm.SetStatus("Dateien werden ermittelt...");
                 string SourcesString = "";
 
-                Array.Sort(VersionsFolder, (a, b) => ReformatVersionDate(a.Name).CompareTo(ReformatVersionDate(b.Name)));
-                foreach (DirectoryInfo VersionFolder in VersionsFolder)
+                Array.Sort(VersionFolders, (a, b) => ReformatVersionDate(a.Name).CompareTo(ReformatVersionDate(b.Name)));
+                foreach (DirectoryInfo VersionFolder in VersionFolders)
                 {
                     DbTransaction = DbConnection.BeginTransaction();
                     LogBuilder.Append(DateTime.Now.ToString() + " " + VersionFolder.FullName + " wird rekonstruiert.\r\n");
